@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BarrierClicker : MonoBehaviour {
+
+    public void Update() {
+    }
+}
