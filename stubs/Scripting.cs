@@ -1,0 +1,21 @@
+// Stand-in for the UnityScript and Boo scripting runtimes; only the types the decompiled scripts name.
+namespace UnityScript.Lang
+{
+	public class Array : System.Collections.ArrayList
+	{
+	}
+}
+
+namespace Boo.Lang
+{
+	public class Hash : System.Collections.Hashtable
+	{
+	}
+}
+
+namespace Boo.Lang.Runtime
+{
+	public static class RuntimeServices
+	{
+	}
+}
