@@ -55,6 +55,7 @@ public static class mobileIntegration
 	{
 		state = purchaseAnswer;
 		sku = productSku;
+		UnityEngine.Debug.Log("mobileIntegration purchase " + productSku + ": " + (state == 0 ? "paid" : "not paid"));
 	}
 
 	public static int getResponseState()

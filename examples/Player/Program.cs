@@ -77,6 +77,9 @@ public static class Program
 			if (shown != last) Console.WriteLine("  " + (e.kind == "label" ? shown + " at (" + (int)e.rect.x + "," + (int)e.rect.y + ")" : shown));
 			last = shown;
 		}
+		Console.WriteLine("  audio listener volume " + AudioListener.volume + (AudioListener.pause ? ", paused" : ""));
+		foreach (AudioSource a in FrameLoop.SceneObjects().Select(g => g.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying))
+			Console.WriteLine("  playing " + a.clip.name);
 		Camera cam = Camera.main;
 		if (cam == null) return;
 		foreach (GameObject g in FrameLoop.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponent<Collider>() != null

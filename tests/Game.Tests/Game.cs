@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,20 +11,41 @@ using Xunit;
 // game's and the stand-ins' static state back to its first values.
 public static class Game
 {
+	static List<(FieldInfo field, object value)> firstValues;
+
 	public static void Reset()
 	{
 		FrameLoop.Reset();
 		FrameLoop.SceneBuilder = Scenes.Build;
 		PlayerPrefs.DeleteAll();
-		foreach (Type t in typeof(MainMenu).Assembly.GetTypes().Concat(typeof(mobileIntegration).Assembly.GetTypes()))
-			if (t.Namespace == null && t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+		if (firstValues == null)
+			firstValues = typeof(MainMenu).Assembly.GetTypes().Concat(typeof(mobileIntegration).Assembly.GetTypes())
+				.Where(t => t.Namespace == null && !t.ContainsGenericParameters)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
+		foreach ((FieldInfo field, object value) in firstValues) field.SetValue(null, Copy(value));
 	}
 
-	// Starts a scene as the Player does and runs its first frame.
-	public static void Start(string scene)
+	// A copy of a first value that the game may change in place: arrays and the records they hold.
+	static object Copy(object v)
+	{
+		if (v is Array a)
+		{
+			Array b = (Array)a.Clone();
+			for (int i = 0; i < b.Length; i++) b.SetValue(Copy(a.GetValue(i)), i);
+			return b;
+		}
+		if (v is InAppProduct) return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+		return v;
+	}
+
+	// Starts a scene as the Player does and runs the scene's first frame.
+	public static void Start(string scene, Action setup = null)
 	{
 		Reset();
+		if (setup != null) setup();
 		Application.LoadLevel(scene);
+		FrameLoop.Frame();
 		FrameLoop.Frame();
 	}
 

@@ -1078,7 +1078,7 @@ public partial class MainMenu : MonoBehaviour
 			bool unlocked;
 			unlocked= InAppPayments.unlocked_eras[num];
 			if(!unlocked){
-				unlocked = EncDec.isWorldChainCorrect(PlayerPrefs.GetString("TJWorld"+num), num, "YOUR_WORLD_CHAIN_SALT", SystemInfo.deviceUniqueIdentifier);
+				unlocked = EncDec.isWorldChainCorrect(PlayerPrefs.GetString("TJWorld"+num), num, "YOUR_WORLD_CHAIN_KEY", SystemInfo.deviceUniqueIdentifier);
 			}
 			return unlocked;
 		}

@@ -147,7 +147,7 @@ public class InAppPayments : MonoBehaviour
 		if (level_to_unlock != -1)
 		{
 			unlocked_eras [level_to_unlock] = true;
-			UnityEngine.PlayerPrefs.SetString ("TJWorld"+level_to_unlock , EncDec.getWorldChain (level_to_unlock, "WORLD_CHAIN_KEY_PLACEHOLDER", UnityEngine.SystemInfo.deviceUniqueIdentifier));
+			UnityEngine.PlayerPrefs.SetString ("TJWorld"+level_to_unlock , EncDec.getWorldChain (level_to_unlock, "YOUR_WORLD_CHAIN_KEY", UnityEngine.SystemInfo.deviceUniqueIdentifier));
 			UnityEngine.PlayerPrefs.Save ();
 
 			level_to_unlock = -1;
