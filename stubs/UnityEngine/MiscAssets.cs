@@ -124,9 +124,13 @@ namespace UnityEngine
 
 		public void Stop() { playing = false; }
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+		// The clips played by PlayClipAtPoint (Unity plays each on a passing "One shot audio" object), by resource
+		// name, for the host to report; it clears the list.
+		public static readonly List<string> oneShots = new List<string>();
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (clip != null && oneShots.Count < 100) oneShots.Add(clip.name); }
 	}
 
 	public class AudioListener : Behaviour

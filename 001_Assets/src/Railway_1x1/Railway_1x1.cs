@@ -21,7 +21,7 @@ public class Railway_1x1 : Railway {
 
 	public override void setSemaforo(Semaforo s){
 		semaf = s;
-		is_semaforo = true;
+		is_semaforo = s != null;
 	}
 
 	
