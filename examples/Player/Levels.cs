@@ -5,7 +5,7 @@
 //            on it reaches the blue destination (TRY AGAIN), turned it reaches the red one. Ready-screen tutorial
 //            text and picture. Jobs L1, L2 (straight, curve, bifurcation), L3, L4, L10, L11.
 //   2, 6, 10 Station and bank: a red train and its wagon stop at a station (two passengers for Humbert) and at a bank
-//            (20 coins); a click on each sends the train on to the red destination. L5, L6, L10 (causes), L11, CoinsAnim.
+//            (up to 250 coins, 20 needed); a click on each sends the train on to the red destination. L5, L6, L10 (causes), L11, CoinsAnim.
 //   3, 7     Level crossing: a red train crosses a ghost train's line (crossing piece) and a road with a barrier;
 //            cars drive north (one slows behind another) and south (a fast one runs into a slow one); speed control,
 //            remove ghosts and remove cars on the ready screen; an arrow points at the barrier. L1, L2, L7, L8, L9, L11.
@@ -299,7 +299,7 @@ public static partial class Scenes
 		Line(-50, 0, 0, 5);
 		Station(-20, 0, 2);
 		Line(-10, 0, 0, 2);
-		Bank(5, 0, 1, 20);
+		Bank(5, 0, 1, 250);
 		Line(15, 0, 0, 3);
 		Destination(30, 0, 0, 1);
 		Train(1, -38, 0, 0);

@@ -128,9 +128,9 @@ public class LevelTests
 		Tap("station");
 		Assert.True(Game.RunUntil(() => train.vel_act == 0 && train.transform.position.x > -5, 10));
 		Assert.True(Game.RunUntil(() => coin.isPlaying, 2));
-		Assert.True(Game.RunUntil(() => WorldUpdater.gold_earned >= 20, 6));
+		Assert.True(Game.RunUntil(() => WorldUpdater.gold_earned >= 250, 55));
 		Game.RunUntil(() => false, 1);
-		Assert.Equal(20f, WorldUpdater.gold_earned);
+		Assert.Equal(250f, WorldUpdater.gold_earned);
 		Assert.False(train.finalizado || WorldUpdater.finished);
 		Tap("bank");
 		Assert.True(Game.RunUntil(() => WorldUpdater.finished, 10));
