@@ -5,7 +5,8 @@ public static partial class Scenes
 {
 	// A film: level N's intro or final. N % 3 picks its kind: 1 one text (01, 07, 10), 0 two texts (03, 06), 2 two texts
 	// with alternating characters (05); the numbers in brackets are the city films that the menu loads.
-	// Started directly (no level chosen yet), it stands for the level of its name, as if the menu had chosen that one.
+	// The chosen level is the one of its name: the one the menu or the level loading it had chosen, and the one a film
+	// started directly stands for.
 	public static void Film(string scene)
 	{
 		GameObject cam = new GameObject("Main Camera");
@@ -22,7 +23,7 @@ public static partial class Scenes
 		film.alternar_personajes = n % 3 == 2;
 		film.es_final = scene.EndsWith("_final");
 		int world = System.Array.FindIndex(LevelSelection.LevelPath, p => scene.StartsWith(p));
-		if (MainMenu.currentLevel == 0 && world >= 0)
+		if (world >= 0)
 		{
 			MainMenu.currentWorld = world;
 			MainMenu.currentLevel = System.Math.Max(1, System.Array.IndexOf(LevelSelection.LevelNumbers[world], n) + 1);
