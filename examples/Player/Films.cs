@@ -4,7 +4,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// A film: level N's intro or final. N % 3 picks its kind: 1 one text (01, 07, 10), 0 two texts (03, 06), 2 two texts
-	// with alternating characters (05); the numbers in brackets are the city films that the menu loads.
+	// with alternating characters (05); the numbers in parentheses are the city films that the menu loads.
 	// The chosen level is the one of its name: the one the menu or the level loading it had chosen, and the one a film
 	// started directly stands for.
 	public static void Film(string scene)
