@@ -86,7 +86,7 @@ public static class Program
 			&& g.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod("OnMouseUp") != null)))
 		{
 			Vector3 p = cam.WorldToScreenPoint(g.transform.position);
-			if (p.z > 0) Console.WriteLine("  object " + g.name + " at (" + (int)p.x + "," + (int)(Screen.height - p.y) + "), turned " + Mathf.Round(g.transform.eulerAngles.y));
+			if (p.z > 0) Console.WriteLine("  object " + g.name + " at (" + (int)p.x + "," + (int)(Screen.height - p.y) + "), turned " + (int)Mathf.Round(g.transform.eulerAngles.y));
 		}
 	}
 }
