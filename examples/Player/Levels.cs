@@ -193,7 +193,7 @@ public static partial class Scenes
 	{
 		GameObject root = Stop("bank", x, z);
 		GameObject coin = Child(Child(root, "coin-anim", new Vector3(0, 5, 5)), "coin", Vector3.zero);
-		Anim(coin, "coin_spin");
+		Anim(coin, "coin_spin")["coin_spin"].clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "PlayClink" });
 		coin.AddComponent<Renderer>();
 		coin.AddComponent<CoinsAnim>();
 		Bank b = root.AddComponent<Bank>();

@@ -43,14 +43,23 @@ namespace UnityEngine
 		}
 	}
 
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length;
+		internal List<AnimationEvent> events = new List<AnimationEvent>();
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+		public void AddEvent(AnimationEvent e) { events.Add(e); }
 	}
 
 	public class AnimationState
 	{
+		public AnimationClip clip;
 		public string name;
 		public float length;
 		public float time;
@@ -67,13 +76,13 @@ namespace UnityEngine
 
 		internal override void CopiedFrom(Component original)
 		{
-			states = ((Animation)original).states.Select(s => new AnimationState { name = s.name, length = s.length }).ToList();
+			states = ((Animation)original).states.Select(s => new AnimationState { clip = s.clip, name = s.name, length = s.length }).ToList();
 		}
 
 		public void AddClip(AnimationClip c, string newName)
 		{
 			states.RemoveAll(s => s.name == newName);
-			states.Add(new AnimationState { name = newName, length = c.length });
+			states.Add(new AnimationState { clip = c, name = newName, length = c.length });
 			if (clip == null) clip = c;
 		}
 
@@ -98,11 +107,15 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
 
+		// Plays on: the events the time passes call their functions on the object; a clip ends at its length.
 		internal void Advance(float dt)
 		{
-			foreach (AnimationState s in states.Where(s => s.enabled))
+			foreach (AnimationState s in states.Where(s => s.enabled).ToList())
 			{
+				float before = s.time;
 				s.time += dt * s.speed;
+				foreach (AnimationEvent e in s.clip.events.Where(e => e.time > before && e.time <= s.time))
+					gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
 				if (s.time >= s.length) s.enabled = false;
 			}
 		}
