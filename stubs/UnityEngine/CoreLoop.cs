@@ -110,11 +110,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines.Where(c => c.owner == owner)) co.done = true;
-		}
-
 		static bool Waiting(Coroutine co)
 		{
 			object w = co.waitingFor;
@@ -167,7 +162,6 @@ namespace UnityEngine
 		// animations, OnGUI; then a requested level load.
 		public static void Frame()
 		{
-			Time.unscaledDeltaTime = FrameTime;
 			Time.realtimeSinceStartup += FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -268,7 +262,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
 		public static float realtimeSinceStartup { get; internal set; }
@@ -293,7 +286,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 		// Presses the left button at a screen point (x from the left, y from the bottom), for the next frame.
 		public static void PressMouse(float x, float y)

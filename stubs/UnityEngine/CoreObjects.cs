@@ -64,9 +64,7 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool inScene = true;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -136,7 +134,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
 		public T GetComponentInChildren<T>()
@@ -147,7 +144,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>() { return Tree().SelectMany(g => g.components.OfType<T>()).ToArray(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -175,10 +171,8 @@ namespace UnityEngine
 			return FrameLoop.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return FrameLoop.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -222,7 +216,6 @@ namespace UnityEngine
 			GameObject copy = new GameObject(true);
 			copy.name = name;
 			copy.tag = tag;
-			copy.layer = layer;
 			copy.activeSelfValue = activeSelfValue;
 			map[this] = copy;
 			foreach (Component c in components)
@@ -273,12 +266,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(methodName, value, options); }
-		public bool CompareTag(string t) { return owner.tag == t; }
 
 		public Renderer renderer { get { return owner.renderer; } }
 		public AudioSource audio { get { return owner.audio; } }
@@ -321,7 +311,6 @@ namespace UnityEngine
 			return result is IEnumerator e ? StartCoroutine(e) : null;
 		}
 
-		public void StopAllCoroutines() { FrameLoop.StopCoroutines(this); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -369,10 +358,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -402,7 +387,6 @@ namespace UnityEngine
 			if (dir.sqrMagnitude > 0) rotation = Quaternion.LookRotation(dir);
 		}
 
-		public void Translate(Vector3 v) { position = position + v; }
 	}
 
 	public class YieldInstruction { }

@@ -48,28 +48,19 @@ namespace UnityEngine
 	{
 		public Vector3 velocity = Vector3.zero;
 		public bool useGravity;
-		public bool isKinematic;
-		public float mass = 1;
 
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -89,7 +80,6 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody rb in FrameLoop.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
 			{
-				if (rb.isKinematic) continue;
 				if (rb.useGravity) rb.velocity = rb.velocity + gravity * dt;
 				if (rb.velocity != Vector3.zero) rb.transform.position = rb.transform.position + rb.velocity * dt;
 			}
@@ -160,13 +150,12 @@ namespace UnityEngine
 				if (RayBox(ray, min, max, out float d) && d <= best)
 				{
 					best = d;
-					hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+					hit = new RaycastHit { collider = c };
 				}
 			}
 			return hit.collider != null;
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.MaxValue); }
 
 		static bool RayBox(Ray ray, Vector3 min, Vector3 max, out float dist)
 		{

@@ -35,7 +35,6 @@ namespace UnityEngine
 		public Material[] materials = { new Material() };
 
 		public Material material { get { return materials[0]; } set { materials[0] = value; } }
-		public Material sharedMaterial { get { return materials[0]; } set { materials[0] = value; } }
 
 		internal override void CopiedFrom(Component original)
 		{
@@ -63,7 +62,6 @@ namespace UnityEngine
 		public string name;
 		public float length;
 		public float time;
-		public float speed = 1;
 		public bool enabled;
 
 		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
@@ -113,7 +111,7 @@ namespace UnityEngine
 			foreach (AnimationState s in states.Where(s => s.enabled).ToList())
 			{
 				float before = s.time;
-				s.time += dt * s.speed;
+				s.time += dt;
 				foreach (AnimationEvent e in s.clip.events.Where(e => e.time > before && e.time <= s.time))
 					gameObject.SendMessage(e.functionName, null, SendMessageOptions.DontRequireReceiver);
 				if (s.time >= s.length) s.enabled = false;
