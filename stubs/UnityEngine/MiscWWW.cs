@@ -1,7 +1,6 @@
 // Stand-in for Unity's WWW downloads and AssetBundle: only file: addresses are read, there is no network.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -15,7 +14,6 @@ namespace UnityEngine
 		public float progress { get { return 1; } }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)
 		{
