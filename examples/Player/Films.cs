@@ -22,12 +22,17 @@ public static partial class Scenes
 		film.texto2 = n % 3 == 1 ? string.Empty : "FILM_INTRO_2";
 		film.alternar_personajes = n % 3 == 2;
 		film.es_final = scene.EndsWith("_final");
+		StandFor(scene);
+	}
+
+	// The menu's choice of era and level (MainMenu.currentWorld, currentLevel) that a level or film scene stands for: the
+	// one the menu had made when it loaded the scene, and the one a scene started directly is given.
+	static void StandFor(string scene)
+	{
 		int world = System.Array.FindIndex(LevelSelection.LevelPath, p => scene.StartsWith(p));
-		if (world >= 0)
-		{
-			MainMenu.currentWorld = world;
-			MainMenu.currentLevel = System.Math.Max(1, System.Array.IndexOf(LevelSelection.LevelNumbers[world], n) + 1);
-		}
+		if (world < 0) return;
+		MainMenu.currentWorld = world;
+		MainMenu.currentLevel = System.Math.Max(1, System.Array.IndexOf(LevelSelection.LevelNumbers[world], LevelNumber(scene)) + 1);
 	}
 
 	public static int LevelNumber(string scene)

@@ -68,7 +68,7 @@ public static partial class Scenes
 		Railway_1x1 rail = Rail<Railway_1x1>(x, z, y, h);
 		rail.color = color;
 		rail.name = "destination_" + color;
-		rail.gameObject.AddComponent<BoxCollider>().size = new Vector3(5, 5, 1);
+		Box(rail.gameObject, 5, 5, 1);
 		GameObject light = Child(rail.gameObject, "semaforo", Vector3.zero);
 		light.AddComponent<Renderer>();
 		return light.AddComponent<Semaforo>();
@@ -252,13 +252,7 @@ public static partial class Scenes
 	// choice of era and level (from the scene name), its coins manager, and the store object kept across loads.
 	static void MenuLeftovers(string scene)
 	{
-		int n = LevelNumber(scene);
-		int world = System.Array.FindIndex(LevelSelection.LevelPath, p => scene.StartsWith(p));
-		if (world >= 0 && LevelSelection.LevelPath[MainMenu.currentWorld] + MainMenu.currentLevel.ToString("00") != scene)
-		{
-			MainMenu.currentWorld = world;
-			MainMenu.currentLevel = n;
-		}
+		StandFor(scene);
 		if (LevelSelection.coins_manager == null)
 			LevelSelection.coins_manager = new TapjoyPointsManager("YOUR_TAPJOY_KEY", "PendingUpdate", LevelSelection.isAmazon);
 		if (GameObject.Find("InAppPayments") == null)
@@ -318,16 +312,17 @@ public static partial class Scenes
 		Destination(-10, 20, 90, 0);
 		Train(1, -40, 0, 0);
 		Train(0, -10, -15, 90);
-		for (float z = -57.5f; z <= 52.5f; z += 10) Road(12.5f, z, 90);
+		Dictionary<float, GameObject> roads = new Dictionary<float, GameObject>();
+		for (float z = -57.5f; z <= 52.5f; z += 10) roads[z] = Road(12.5f, z, 90).gameObject;
 		GameObject barrier = Prop("barrier", 20, -5);
 		Box(barrier, 4, 4, 4);
 		Highlight(barrier);
 		foreach (string d in new[] { "dummy_01", "dummy_02" })
 			Anim(Child(Child(barrier, d, Vector3.zero), "barrier", Vector3.zero), "barrier_down", "barrier_up");
 		Barrier b = barrier.AddComponent<Barrier>();
-		b.tramo1 = GameObject.FindGameObjectsWithTag("Untagged").First(g => g.name == "Road_01" && g.transform.position.z == -7.5f);
-		b.tramo2 = GameObject.FindGameObjectsWithTag("Untagged").First(g => g.name == "Road_01" && g.transform.position.z == -17.5f);
-		b.tramo3 = GameObject.FindGameObjectsWithTag("Untagged").First(g => g.name == "Road_01" && g.transform.position.z == 12.5f);
+		b.tramo1 = roads[-7.5f];
+		b.tramo2 = roads[-17.5f];
+		b.tramo3 = roads[12.5f];
 		b.greenlight_clip = Resources.Load("Audio/Rails/Start", typeof(AudioClip)) as AudioClip;
 		Car("car_A", 12.5f, -37.5f, true, 6);
 		Car("car_B", 12.5f, -48, true, 7);

@@ -127,14 +127,14 @@ namespace UnityEngine
 			}
 		}
 
-		// A message goes to the collider's object and, when it is another one, to its rigidbody's object.
+		// A trigger message goes to the collider's object and, when it is another one, to its rigidbody's object; a
+		// collision message goes to the rigidbody's object (the collider's own where it has none).
 		static void Send(Collider to, string message, object arg)
 		{
-			List<GameObject> targets = new List<GameObject> { to.gameObject };
+			List<GameObject> targets = new List<GameObject>();
 			Rigidbody rb = to.attachedRigidbody;
-			if (rb != null && rb.gameObject != to.gameObject) targets.Add(rb.gameObject);
-			if (message == "OnCollisionEnter" && rb != null) targets.Remove(to.gameObject);
-			if (message == "OnCollisionEnter" && rb != null && !targets.Contains(rb.gameObject)) targets.Add(rb.gameObject);
+			if (message != "OnCollisionEnter" || rb == null) targets.Add(to.gameObject);
+			if (rb != null && !targets.Contains(rb.gameObject)) targets.Add(rb.gameObject);
 			foreach (GameObject g in targets)
 				foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToArray())
 					FrameLoop.Call(m, message, arg, true);

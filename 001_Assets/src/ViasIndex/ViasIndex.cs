@@ -25,8 +25,6 @@ public class ViasIndex {
 	public Railway checkViaIndex(int x, int y, int z, GameObject wheel, Railway current) {
 		Railway via = null;
 		vias.TryGetValue(x + "," + y + "," + z, out via);
-		if (via == null)
-			via = null; // a destroyed piece becomes a plain null
 
 		if (via != current) {
 			if (current != null)
@@ -44,8 +42,6 @@ public class ViasIndex {
 	public Road checkRoadIndex(int x, int z, GameObject wheel, Road current) {
 		Road road = null;
 		roads.TryGetValue(x + "," + z, out road);
-		if (road == null)
-			road = null; // a destroyed piece becomes a plain null
 
 		if (road != current) {
 			if (current != null)
