@@ -1,4 +1,5 @@
-// Stand-in for the Tapjoy offer-wall plugin; keeps the points balance in memory and answers on a later frame.
+// Stand-in for the Tapjoy offer-wall plugin; keeps the device's points balance across starts (under a key of its own in
+// the PlayerPrefs file) and answers on a later frame.
 using System;
 using UnityEngine;
 
@@ -9,7 +10,11 @@ public enum TapjoyViewType
 
 public static class TapjoyPlugin
 {
-	public static int balance;
+	public static int balance
+	{
+		get { return PlayerPrefs.GetInt("TapjoyPlugin.balance"); }
+		set { PlayerPrefs.SetInt("TapjoyPlugin.balance", value); PlayerPrefs.Save(); }
+	}
 
 	public static event Action<int> getTapPointsSucceeded;
 	public static event Action<int> spendTapPointsSucceeded;

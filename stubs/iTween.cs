@@ -109,14 +109,10 @@ public class iTween : MonoBehaviour
 		string name = Arg("easetype") as string;
 		switch (name == null ? string.Empty : name.ToLowerInvariant())
 		{
-			case "linear":
-				return t;
 			case "easeoutquad":
 				return 1 - (1 - t) * (1 - t);
 			case "easeoutcubic":
 				return 1 - (1 - t) * (1 - t) * (1 - t);
-			case "easeinoutsine":
-				return (1 - (float) Math.Cos(Math.PI * t)) / 2;
 			case "easeoutelastic":
 				return (float) (Math.Pow(2, -10 * t) * Math.Sin((10 * t - 0.75) * (2 * Math.PI / 3)) + 1);
 			default:

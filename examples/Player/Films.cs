@@ -5,8 +5,6 @@ public static partial class Scenes
 {
 	// A film: level N's intro or final. N % 3 picks its kind: 1 one text (01, 07, 10), 0 two texts (03, 06), 2 two texts
 	// with alternating characters (05); the numbers in parentheses are the city films that the menu loads.
-	// The chosen level is the one of its name: the one the menu or the level loading it had chosen, and the one a film
-	// started directly stands for.
 	public static void Film(string scene)
 	{
 		GameObject cam = new GameObject("Main Camera");
@@ -22,12 +20,11 @@ public static partial class Scenes
 		film.texto2 = n % 3 == 1 ? string.Empty : "FILM_INTRO_2";
 		film.alternar_personajes = n % 3 == 2;
 		film.es_final = scene.EndsWith("_final");
-		StandFor(scene);
 	}
 
-	// The menu's choice of era and level (MainMenu.currentWorld, currentLevel) that a level or film scene stands for: the
-	// one the menu had made when it loaded the scene, and the one a scene started directly is given.
-	static void StandFor(string scene)
+	// The menu's choice of era and level (MainMenu.currentWorld, currentLevel) that a level or film scene started as the
+	// first scene stands for; later loads follow the choice the game's code made.
+	public static void StandFor(string scene)
 	{
 		int world = System.Array.FindIndex(LevelSelection.LevelPath, p => scene.StartsWith(p));
 		if (world < 0) return;

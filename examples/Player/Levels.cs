@@ -249,10 +249,9 @@ public static partial class Scenes
 	}
 
 	// What the menu leaves for a level it starts; a level started as the Player's first scene gets it here: the menu's
-	// choice of era and level (from the scene name), its coins manager, and the store object kept across loads.
-	static void MenuLeftovers(string scene)
+	// coins manager and the store object kept across loads.
+	static void MenuLeftovers()
 	{
-		StandFor(scene);
 		if (LevelSelection.coins_manager == null)
 			LevelSelection.coins_manager = new TapjoyPointsManager("YOUR_TAPJOY_KEY", "PendingUpdate", LevelSelection.isAmazon);
 		if (GameObject.Find("InAppPayments") == null)
@@ -261,7 +260,7 @@ public static partial class Scenes
 
 	public static void Level(string scene)
 	{
-		MenuLeftovers(scene);
+		MenuLeftovers();
 		new GameObject("watcher").AddComponent<LevelWatch>();
 		int layout = (LevelNumber(scene) - 1) % 4;
 		WorldUpdater w = LevelCamera(layout == 3 ? new Vector3(0, 0, 10) : new Vector3(0, 0, 5)).AddComponent<WorldUpdater>();
@@ -393,6 +392,8 @@ public class LevelWatch : MonoBehaviour
 	{
 		foreach (GameObject g in FrameLoop.SceneObjects())
 		{
+			if (g.name.StartsWith("char_")) Say(g, g.activeInHierarchy ? "in" : "out", g.activeInHierarchy ? g.name + " shows on " + g.transform.parent.name : null);
+			if (!g.activeInHierarchy) continue;
 			TrainMovement t = g.GetComponent<TrainMovement>();
 			if (t != null && !t.is_wagon)
 			{
@@ -416,7 +417,6 @@ public class LevelWatch : MonoBehaviour
 				string glow = !g.renderer.enabled ? "off" : col == Color.red ? "red" : col == Color.green ? "green" : "on";
 				Say(high, glow, glow == "red" || glow == "green" ? g.transform.parent.name + " glows " + glow + (glow == "red" ? " (refused)" : " (click taken)") : null);
 			}
-			if (g.name.StartsWith("char_")) Say(g, g.activeInHierarchy ? "in" : "out", g.activeInHierarchy ? g.name + " shows on " + g.transform.parent.name : null);
 			Pajaro bird = g.GetComponent<Pajaro>();
 			if (bird != null && bird.train != null && Vector3.Distance(bird.train_transf.position, g.transform.position) < 16) Say(bird, "near", "the bird flies beside " + bird.train.name + At(g.transform));
 			UVAnimation uv = g.GetComponent<UVAnimation>();

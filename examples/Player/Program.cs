@@ -15,7 +15,9 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		FrameLoop.SceneBuilder = Scenes.Build;
-		Application.LoadLevel(args.Length > 0 ? args[0] : "intro_level");
+		string scene = args.Length > 0 ? args[0] : "intro_level";
+		Scenes.StandFor(scene);
+		Application.LoadLevel(scene);
 		FrameLoop.Frame();
 		string line;
 		while (!FrameLoop.QuitRequested && (line = Console.ReadLine()) != null)

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int right, top;
 	}
 
 	public class GUIStyle
@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Font font;
 		public TextAnchor alignment;
 		public bool wordWrap;
-		public int fontSize;
 		public RectOffset padding = new RectOffset();
 	}
 

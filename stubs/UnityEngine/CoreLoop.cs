@@ -219,11 +219,11 @@ namespace UnityEngine
 			if (pendingLoad != null) LoadNow();
 		}
 
-		// Runs frames for the given unscaled time.
+		// Runs frames for the given unscaled time, or until a frame asks to quit.
 		public static void Run(float seconds)
 		{
 			int frames = (int)Math.Round(seconds / FrameTime);
-			for (int i = 0; i < frames; i++) Frame();
+			for (int i = 0; i < frames && !QuitRequested; i++) Frame();
 		}
 
 		internal static void RequestLoad(string level) { pendingLoad = level; }

@@ -77,7 +77,6 @@ namespace UnityEngine
 		{
 			(".png", typeof(Texture2D), f => Texture.FromPng(File.ReadAllBytes(f))),
 			(".wav", typeof(AudioClip), f => new AudioClip(AudioClip.WavLength(File.ReadAllBytes(f)))),
-			(".ogg", typeof(AudioClip), f => new AudioClip(0)),
 			(".ttf", typeof(Font), f => new Font()),
 			(".txt", typeof(TextAsset), f => new TextAsset(File.ReadAllText(f))),
 		};

@@ -27,7 +27,7 @@ namespace UnityEngine
 			}
 		}
 
-		// One line per entry: kind (i, f or s), key and value, tab separated, with \ tab and line breaks escaped.
+		// One line per entry: kind (i or s), key and value, tab separated, with \ tab and line breaks escaped.
 		static Dictionary<string, object> Values
 		{
 			get
@@ -41,7 +41,6 @@ namespace UnityEngine
 					if (parts.Length != 3) continue;
 					string key = Unescape(parts[1]), value = Unescape(parts[2]);
 					if (parts[0] == "i" && int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) values[key] = i;
-					else if (parts[0] == "f" && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) values[key] = f;
 					else if (parts[0] == "s") values[key] = value;
 				}
 				return values;
@@ -53,9 +52,8 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> e in Values)
 			{
-				string kind = e.Value is int ? "i" : e.Value is float ? "f" : "s";
-				string value = e.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(e.Value, CultureInfo.InvariantCulture);
-				lines.Add(kind + "\t" + Escape(e.Key) + "\t" + Escape(value));
+				string kind = e.Value is int ? "i" : "s";
+				lines.Add(kind + "\t" + Escape(e.Key) + "\t" + Escape(Convert.ToString(e.Value, CultureInfo.InvariantCulture)));
 			}
 			File.WriteAllLines(FilePath, lines, new UTF8Encoding(false));
 		}

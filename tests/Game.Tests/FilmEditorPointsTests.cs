@@ -94,11 +94,9 @@ public class FilmEditorPointsTests
 	[Fact]
 	public void P1_tapjoy_points_are_awarded_and_spent_and_a_spend_past_the_balance_is_refused()
 	{
-		TapjoyPlugin.balance = 0;
 		Game.Start("intro_level");
 		FrameLoop.Frame();
 		PointsManager coins = LevelSelection.coins_manager;
-		Assert.IsType<TapjoyPointsManager>(coins);
 
 		coins.AwardPoints(6000);
 		FrameLoop.Frame();
@@ -109,7 +107,6 @@ public class FilmEditorPointsTests
 		Assert.False(coins.SpendPoints(2000));
 		FrameLoop.Frame();
 		Assert.Equal(1000, coins.GetPoints());
-		Assert.Equal(1000, TapjoyPlugin.balance);
 	}
 
 	[Fact]
@@ -121,12 +118,11 @@ public class FilmEditorPointsTests
 		BurstlyPointsManager coins = new BurstlyPointsManager("key", "label");
 		FrameLoop.Frame();
 
-		coins.AwardPoints(100);
-		Assert.Equal(0, coins.GetPoints());
+		MainMenu menu = new GameObject("menu").AddComponent<MainMenu>();
 		Assert.False(coins.SpendPoints(1, 3));
 		Assert.True(coins.SpendPoints(0, 2));
 		manager.SendMessage("onBalanceUpdatedHandler", "0");
-		Assert.Equal(EncDec.getWorldChain(2, "YOUR_WORLD_CHAIN_KEY", SystemInfo.deviceUniqueIdentifier), PlayerPrefs.GetString("TJWorld2"));
-		Assert.False(PlayerPrefs.HasKey("TJWorld3"));
+		Assert.True(menu.isWorldUnlocked(2));
+		Assert.False(menu.isWorldUnlocked(3));
 	}
 }

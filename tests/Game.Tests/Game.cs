@@ -43,6 +43,7 @@ public static class Game
 	public static void Start(string scene, Action setup = null)
 	{
 		Reset();
+		Scenes.StandFor(scene);
 		if (setup != null) setup();
 		Application.LoadLevel(scene);
 		FrameLoop.Frame();

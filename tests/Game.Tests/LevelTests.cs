@@ -44,9 +44,9 @@ public class LevelTests
 	public void L1_ready_screen_shows_the_level_and_targets_and_power_ups_are_bought_with_coins_before_a_tap_starts()
 	{
 		Start(3, 2000);
-		Assert.True(Game.Shows("READY?") && Game.Shows("Level 3") && Game.Shows("Slow trains: 1000"));
+		Assert.True(Game.Shows("READY?") && Game.Shows("Level 3") && Game.Shows("Slow trains: 1,000"));
 		Assert.Equal(0f, Time.timeScale);
-		TapLabel("Remove ghost trains: 1500");
+		TapLabel("Remove ghost trains: 1,500");
 		Assert.False(Get("train_0") != null);
 		Assert.True(Game.RunUntil(() => LevelSelection.coins_manager.GetPoints() == 500, 1));
 		Assert.Equal(0, WorldUpdater.state);
@@ -100,7 +100,7 @@ public class LevelTests
 		Assert.True(Train("train_1").transform.position.x < -10);
 
 		Start(2, 500);
-		TapLabel("Slow trains: 1000");
+		TapLabel("Slow trains: 1,000");
 		Assert.True(InAppPayments.is_enabled);
 		Assert.Equal(500, LevelSelection.coins_manager.GetPoints());
 		InAppPayments.is_enabled = false;

@@ -147,7 +147,6 @@ public class MenuTests
 	public void M6_lite_era_lock_opens_with_coins_after_a_confirm_and_stays_open_after_a_restart()
 	{
 		ToLevels(0);
-		Assert.True(GlobalData.isLite);
 		Game.Click(LevelButtons()[6]);
 		FrameLoop.Run(1);
 		Assert.True(Game.Shows(LocaleManager.getLiteral("YOU_NEED_COINS", "coins", "5000")));

@@ -2,9 +2,10 @@ using UnityEngine;
 
 public partial class MainMenu
 {
-	// "1234567" -> "1,234,567" with the locale's mile_separator
+	// "1234567" -> "1,234,567" with the locale's mile_separator, read here too when no menu has read it yet
 	public static string formatNumber(string number)
 	{
+		if (mile_separator == null) mile_separator = LocaleManager.getLiteral("mile_separator");
 		string sign = "";
 		if (number.StartsWith("-"))
 		{
