@@ -44,15 +44,19 @@ public class FilmEditorPointsTests
 
 	static void Press(string text) { Game.Click(GUI.drawn.First(e => e.kind == "button" && e.text == text).rect); }
 
-	static Transform Placed(string piece) { return GameObject.Find(piece + "(Clone)").transform; }
+	// Starts the editor and places a piece with its button.
+	static Transform Place(string piece)
+	{
+		Game.Start("editor");
+		FrameLoop.Frame();
+		Game.Click(Game.Button(piece));
+		return GameObject.Find(piece + "(Clone)").transform;
+	}
 
 	[Fact]
 	public void E1_a_placed_piece_is_selected_by_a_click_moved_and_rotated()
 	{
-		Game.Start("editor");
-		FrameLoop.Frame();
-		Game.Click(Game.Button("Railway_1x1"));
-		Transform piece = Placed("Railway_1x1");
+		Transform piece = Place("Railway_1x1");
 		GameObject highlight = GameObject.Find("highlight");
 
 		Program.Click(600, 100);
@@ -77,10 +81,7 @@ public class FilmEditorPointsTests
 	[Fact]
 	public void The_curve_snaps_with_the_offsets_of_its_angle()
 	{
-		Game.Start("editor");
-		FrameLoop.Frame();
-		Game.Click(Game.Button("Railway_2x2_curve"));
-		Transform curve = Placed("Railway_2x2_curve");
+		Transform curve = Place("Railway_2x2_curve");
 		Program.Click(400, 240);
 		Press("left");
 		Assert.Equal(2.526f, curve.position.x, 3);
