@@ -1,4 +1,5 @@
-// Stand-in for iTween (a third-party tween script); ValueTo, MoveTo and MoveBy, tweened in Update, calling back through SendMessage.
+// Stand-in for iTween (a third-party tween script); ValueTo, MoveTo and MoveBy, tweened in Update, calling back through SendMessage;
+// Stop ends the tweens of an object.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -32,6 +33,12 @@ public class iTween : MonoBehaviour
 		args["amount"] = amount;
 		args["time"] = time;
 		Launch(target, Kind.MoveBy, args);
+	}
+
+	public static void Stop(GameObject target)
+	{
+		foreach (iTween tween in target.GetComponents<iTween>())
+			Destroy(tween);
 	}
 
 	private static void Launch(GameObject target, Kind kind, Hashtable args)

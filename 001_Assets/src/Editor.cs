@@ -40,7 +40,7 @@ public class Editor : UnityEngine.MonoBehaviour
 			{
 				UnityEngine.Ray r;
 				r = ((UnityEngine.Component) this).camera.ScreenPointToRay((UnityEngine.Vector3) UnityEngine.Input.GetTouch(i).position);
-				if (UnityEngine.Physics.Raycast(r, out hit, (float) dist))
+				if (UnityEngine.Physics.Raycast(r, out hit, (float) dist) && ((UnityEngine.Component) hit.transform).tag == "via")
 				{
 					((UnityEngine.Component) hit.transform).renderer.material.SetColor("_TintColor", new UnityEngine.Color(1, 0, 0, 1));
 					selected = hit.transform;
@@ -140,7 +140,7 @@ public class Editor : UnityEngine.MonoBehaviour
 
 	public virtual void moveTo(float x, float z)
 	{
-		if (((UnityEngine.Object) selected).name.Substring(0, "Railway_2x2_curve".Length) == "Railway_2x2_curve")
+		if (((UnityEngine.Object) selected).name.StartsWith("Railway_2x2_curve"))
 		{
 			float dx;
 			float dz;

@@ -214,7 +214,7 @@ public static partial class Scenes
 	// A car heading north (+z) or south on a road along z centred on x, in its lane (CarWheelsMove's offsets).
 	static CarMovement Car(string name, float roadX, float z, bool north, float maxSpeed)
 	{
-		float x = north ? roadX + 2.2f : roadX - 2.1f, ang = north ? 90 : -90;
+		float x = north ? roadX + 2.2f : roadX - 2.2f, ang = north ? 90 : -90;
 		GameObject g = new GameObject(name);
 		g.tag = "car";
 		g.transform.position = new Vector3(x, 0.544f, z);

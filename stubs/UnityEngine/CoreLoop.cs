@@ -277,6 +277,7 @@ namespace UnityEngine
 	{
 		static bool held, down, up;
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> lastKeys = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount { get { return 0; } }
@@ -286,6 +287,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 
 		// Presses the left button at a screen point (x from the left, y from the bottom), for the next frame.
 		public static void PressMouse(float x, float y)
@@ -308,12 +310,15 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down = up = false;
+			lastKeys.Clear();
+			lastKeys.UnionWith(keys);
 			keys.Clear();
 		}
 
 		internal static void Clear()
 		{
 			EndFrame();
+			lastKeys.Clear();
 			held = false;
 			mousePosition = Vector3.zero;
 		}

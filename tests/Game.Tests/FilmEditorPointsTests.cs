@@ -65,6 +65,7 @@ public class FilmEditorPointsTests
 		Assert.True(Game.Shows("left"));
 		Assert.Equal(piece.position, highlight.transform.position);
 
+		piece.name = "Railway";
 		Press("left");
 		Assert.Equal(new Vector3(5, piece.position.y, 0), piece.position);
 		Assert.Equal(piece.position, highlight.transform.position);

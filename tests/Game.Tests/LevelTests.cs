@@ -96,6 +96,9 @@ public class LevelTests
 		Tap("lever");
 		Assert.True(Glows("bifurcation", Color.red));
 		Assert.Equal(0, WorldUpdater.num_clicks);
+		Assert.True(Game.RunUntil(() => Train("train_1").transform.position.x < -1, 10));
+		Tap("lever");
+		Assert.Equal(0, WorldUpdater.num_clicks);
 		Assert.True(Game.RunUntil(() => WorldUpdater.finished, 20));
 		Assert.True(Train("train_1").transform.position.x < -10);
 
@@ -209,6 +212,12 @@ public class LevelTests
 		Assert.True(Game.Shows("PAUSED") && Time.timeScale == 0);
 		Game.Click(Game.Button("Buttons/play"));
 		Assert.Equal(1f, Time.timeScale);
+		Input.HoldKey(KeyCode.Escape);
+		FrameLoop.Frame();
+		Input.HoldKey(KeyCode.Escape);
+		FrameLoop.Frame();
+		Assert.True(Game.Shows("PAUSED") && Application.loadedLevelName == "level_city_02");
+		Game.Click(Game.Button("Buttons/play"));
 		foreach (string stop in new[] { "station", "bank" })
 		{
 			Assert.True(Game.RunUntil(() => Train("train_1").vel_act == 0, 10));

@@ -279,6 +279,10 @@ public class MenuTests
 		FrameLoop.Frame();
 		Input.HoldKey(KeyCode.Escape);
 		FrameLoop.Frame();
+		Assert.False(FrameLoop.QuitRequested);
+		FrameLoop.Frame();
+		Input.HoldKey(KeyCode.Escape);
+		FrameLoop.Frame();
 		Assert.True(FrameLoop.QuitRequested);
 	}
 

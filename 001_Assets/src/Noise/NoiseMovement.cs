@@ -36,9 +36,9 @@ public class NoiseMovement : MonoBehaviour {
 			float seed1 = Time.time*noiseOscillationSpeed*0.1365143f;
 			float seed2 = Time.time*noiseOscillationSpeed*1.21688f;
 			float seed3 = Time.time*noiseOscillationSpeed*2.5564f;
-			noiseVector.x = noise.Noise(seed1+transform.position.x,seed1+transform.position.y,seed1+transform.position.y);
-			noiseVector.y = noise.Noise(seed2+transform.position.x,seed2+transform.position.y,seed2+transform.position.y);
-			noiseVector.z = noise.Noise(seed3+transform.position.x,seed3+transform.position.y,seed3+transform.position.y);
+			noiseVector.x = noise.Noise(seed1+transform.position.x,seed1+transform.position.y,seed1+transform.position.z);
+			noiseVector.y = noise.Noise(seed2+transform.position.x,seed2+transform.position.y,seed2+transform.position.z);
+			noiseVector.z = noise.Noise(seed3+transform.position.x,seed3+transform.position.y,seed3+transform.position.z);
 			noiseVector *= noiseAmplitude;
 			
 			transform.position = initPosition+noiseVector;

@@ -19,7 +19,7 @@ public class Railway_2x2_bifurc : Railway {
 	private int MODO_RECTA=0;
 	private int MODO_CURVA=1;
 	private int state   = 0;
-	private bool hay_tren;
+	private int hay_tren;
 	private bool animacion;
 	private HighlightPlane high;
 
@@ -71,7 +71,7 @@ public class Railway_2x2_bifurc : Railway {
 		int posy = (int)Mathf.Round (transform.position.y/11);
 		
 		div = ang/((float)Math.PI/2.0f);
-		int ang_ind = (int)div;
+		int ang_ind = (int)Mathf.Round(div);
 		ang_ind = ang_ind % 4;
 		ViasIndex.getInstance ().addViaIndex (posx,posy,posz, this);
 		ViasIndex.getInstance ().addViaIndex (posx+1,posy,posz, this);
@@ -100,7 +100,7 @@ public class Railway_2x2_bifurc : Railway {
 	public override void OnTriggerEnterNew(GameObject other) {
 		int aux = 2;
 		if (other.tag == "trainpoint") {
-			hay_tren = true;
+			hay_tren++;
 			animacion = true;
 			high.setDisabled();
 			TrainWheelsMove trainWheel = other.GetComponent<TrainWheelsMove>();
@@ -138,7 +138,7 @@ public class Railway_2x2_bifurc : Railway {
 	
 	public override void OnTriggerExitNew(GameObject other) {
 		if (other.tag == "trainpoint") {
-			hay_tren = false;
+			hay_tren--;
 			TrainWheelsMove trainWheel = other.GetComponent<TrainWheelsMove>();
 			trainWheel.setTipoVia(0,transform.rotation*Vector3.right,cx,cz,ang,false);
 		}
@@ -147,7 +147,7 @@ public class Railway_2x2_bifurc : Railway {
 	public override void FixedUpdate() {
 		if (animacion) {
 			if (!transform.parent.animation.isPlaying &&
-			    !palanca.animation.isPlaying && !hay_tren) {
+			    !palanca.animation.isPlaying && hay_tren == 0) {
 				high.setEnabled();
 				animacion = false;	
 			}
@@ -163,7 +163,7 @@ public class Railway_2x2_bifurc : Railway {
 		
 		if (transform.parent.animation.isPlaying ||
 		    palanca.animation.isPlaying ||
-		    hay_tren) {
+		    hay_tren > 0) {
 			high.setError();
 		} else {
 

@@ -443,7 +443,7 @@ public partial class MainMenu : MonoBehaviour
 		
 		
 		//BACK BUTTON ANDROID
-		if(Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+		if(Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
 		{
 			if(InAppPayments.is_enabled) InAppPayments.is_enabled = false;
 			else
@@ -715,6 +715,7 @@ public partial class MainMenu : MonoBehaviour
 		if(GUI.Button(rect_button_back, "", buttonstyle))
 		{
 			AudioSource.PlayClipAtPoint(click_clip, transform.position);
+			iTween.Stop(gameObject);
 			state = 2;
 			last_state = 9;
 			time_start=Time.realtimeSinceStartup;
@@ -1196,7 +1197,7 @@ public partial class MainMenu : MonoBehaviour
 				{
 					AudioSource.PlayClipAtPoint(click_clip, transform.position);
 					
-					if(LevelSelection.coins_manager.GetPoints()>LevelSelection.era_unlock_price)
+					if(LevelSelection.coins_manager.GetPoints()>=LevelSelection.era_unlock_price)
 					{
 						alerta_buttons=true;
 						alerta_waiting = true;
@@ -1268,7 +1269,7 @@ public partial class MainMenu : MonoBehaviour
 			Rect r = new Rect(Screen.width*0.6f, Screen.height*0.8f, Screen.width*0.34f, Screen.width*0.34f*tex_unlock.height/tex_unlock.width);
 			if(GUI.Button(r,"",levelbuttonstyle))
 			{
-				if(LevelSelection.coins_manager.GetPoints()>LevelSelection.era_unlock_price)
+				if(LevelSelection.coins_manager.GetPoints()>=LevelSelection.era_unlock_price)
 				{
 					alerta_buttons=true;
 					alerta_waiting = true;

@@ -373,7 +373,7 @@ public class WorldUpdater : MonoBehaviour {
 		if (Application.platform == RuntimePlatform.Android) 
 		{
 			//if active just close IAP controller
-			if (Input.GetKey(KeyCode.Home) || Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Menu)) 
+			if (Input.GetKeyDown(KeyCode.Home) || Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu)) 
 			{			
 				if (InAppPayments.is_enabled)
 		        {
@@ -1197,6 +1197,7 @@ public class WorldUpdater : MonoBehaviour {
 	}
 	
 	public void OnApplicationPause() {
+		if (state == 0) return;
 		Time.timeScale = 0;
 		state = 2;
 	}

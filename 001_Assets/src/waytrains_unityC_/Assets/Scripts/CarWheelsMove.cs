@@ -97,7 +97,7 @@ public class CarWheelsMove : MonoBehaviour {
                     result.x = cx + 2.2f;
                     result.y = cz - desplX + d;
                 } else {
-                    result.x = cx - 2.1f;
+                    result.x = cx - 2.2f;
                     result.y = cz + desplX - d;
                 }
             }
