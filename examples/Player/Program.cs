@@ -8,7 +8,6 @@
 // Usage: Player [SCENE]   (intro_level by default; `editor` starts the level editor)
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -86,7 +85,7 @@ public static class Program
 		Camera cam = Camera.main;
 		if (cam == null) return;
 		foreach (GameObject g in FrameLoop.SceneObjects().Where(g => g.activeInHierarchy && g.GetComponent<Collider>() != null
-			&& g.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)))
+			&& g.GetComponents<MonoBehaviour>().Any(b => FrameLoop.FindMethod(b.GetType(), "OnMouseUp") != null)))
 		{
 			Vector3 p = cam.WorldToScreenPoint(g.transform.position);
 			if (p.z > 0) Console.WriteLine("  object " + g.name + " at (" + (int)p.x + "," + (int)(Screen.height - p.y) + "), turned " + (int)Mathf.Round(g.transform.eulerAngles.y));

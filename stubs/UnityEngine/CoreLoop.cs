@@ -62,7 +62,7 @@ namespace UnityEngine
 			foreach (Behaviour b in after.Except(before)) Call(b, "OnEnable", null, false);
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name)
+		public static MethodInfo FindMethod(Type type, string name)
 		{
 			if (methods.TryGetValue((type, name), out MethodInfo m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType)
