@@ -8,7 +8,7 @@ public class Cow : UnityEngine.MonoBehaviour
 	// Use this for initialization
 	public virtual void Start()
 	{
-		foreach (UnityEngine.AnimationState state in ((UnityEngine.Component) this).animation)
+		foreach (UnityEngine.AnimationState state in animation)
 		{
 			state.normalizedTime = UnityEngine.Random.value;
 		}
@@ -22,52 +22,44 @@ public class Cow : UnityEngine.MonoBehaviour
 	{
 		System.Collections.Hashtable hash;
 		hash = new System.Collections.Hashtable();
-		hash.Add("x", ((UnityEngine.Component) this).transform.position.x + 10);
-		hash.Add("y", ((UnityEngine.Component) this).transform.position.y);
-		hash.Add("z", ((UnityEngine.Component) this).transform.position.z);
+		hash.Add("x", transform.position.x + 10);
+		hash.Add("y", transform.position.y);
+		hash.Add("z", transform.position.z);
 		hash.Add("speed", 1);
 		hash.Add("axis", "y");
 		hash.Add("delay", 1);
 		hash.Add("orienttopath", true);
 		hash.Add("oncomplete", "moverseunpoquito");
-		iTween.MoveTo(((UnityEngine.Component) this).gameObject, hash);
+		iTween.MoveTo(gameObject, hash);
 	}
 
 	public virtual void blow(UnityEngine.Vector3 v)
 	{
-		((UnityEngine.Component) this).rigidbody.useGravity = true;
-		((UnityEngine.Component) this).rigidbody.velocity = v;
+		rigidbody.useGravity = true;
+		rigidbody.velocity = v;
 	}
 
 	// Update is called once per frame
 	public virtual void Update()
 	{
-		if (((UnityEngine.Component) this).rigidbody.useGravity)
+		if (rigidbody.useGravity)
 		{
 			float x;
-			x = ((UnityEngine.Component) this).transform.FindChild("cow_fuf_unfold3d").position.x;
+			x = transform.FindChild("cow_fuf_unfold3d").position.x;
 			UnityEngine.Vector3 pos1;
-			UnityEngine.Vector3 v3;
-			pos1 = ((UnityEngine.Component) this).transform.FindChild("cowshadow").position;
-			float x1;
-			pos1.x = x1 = x;
-			((UnityEngine.Component) this).transform.FindChild("cowshadow").position = v3 = pos1;
+			pos1 = transform.FindChild("cowshadow").position;
+			pos1.x = x;
+			transform.FindChild("cowshadow").position = pos1;
 			float z;
-			z = ((UnityEngine.Component) this).transform.FindChild("cow_fuf_unfold3d").position.z;
+			z = transform.FindChild("cow_fuf_unfold3d").position.z;
 			UnityEngine.Vector3 pos2;
-			UnityEngine.Vector3 v7;
-			pos2 = ((UnityEngine.Component) this).transform.FindChild("cowshadow").position;
-			float z1;
-			pos2.z = z1 = z;
-			((UnityEngine.Component) this).transform.FindChild("cowshadow").position = v7 = pos2;
-			float promotedExpr1;
-			promotedExpr1 = 0.1f;
+			pos2 = transform.FindChild("cowshadow").position;
+			pos2.z = z;
+			transform.FindChild("cowshadow").position = pos2;
 			UnityEngine.Vector3 pos3;
-			UnityEngine.Vector3 v10;
-			pos3 = ((UnityEngine.Component) this).transform.FindChild("cowshadow").position;
-			float y1;
-			pos3.y = y1 = promotedExpr1;
-			((UnityEngine.Component) this).transform.FindChild("cowshadow").position = v10 = pos3;
+			pos3 = transform.FindChild("cowshadow").position;
+			pos3.y = 0.1f;
+			transform.FindChild("cowshadow").position = pos3;
 		}
 	}
 

@@ -25,8 +25,8 @@ public class Editor : UnityEngine.MonoBehaviour
 		if (UnityEngine.Input.GetMouseButtonDown(0))
 		{
 			UnityEngine.Ray ray;
-			ray = ((UnityEngine.Component) this).camera.ScreenPointToRay(UnityEngine.Input.mousePosition);
-			if (UnityEngine.Physics.Raycast(ray, out hit, (float) dist) && ((UnityEngine.Component) hit.transform).tag == "via")
+			ray = camera.ScreenPointToRay(UnityEngine.Input.mousePosition);
+			if (UnityEngine.Physics.Raycast(ray, out hit, dist) && hit.transform.tag == "via")
 			{
 				highlight.transform.position = hit.transform.position;
 				selected = hit.transform;
@@ -39,10 +39,10 @@ public class Editor : UnityEngine.MonoBehaviour
 			if (UnityEngine.Input.GetTouch(i).phase == UnityEngine.TouchPhase.Began)
 			{
 				UnityEngine.Ray r;
-				r = ((UnityEngine.Component) this).camera.ScreenPointToRay((UnityEngine.Vector3) UnityEngine.Input.GetTouch(i).position);
-				if (UnityEngine.Physics.Raycast(r, out hit, (float) dist) && ((UnityEngine.Component) hit.transform).tag == "via")
+				r = camera.ScreenPointToRay(UnityEngine.Input.GetTouch(i).position);
+				if (UnityEngine.Physics.Raycast(r, out hit, dist) && hit.transform.tag == "via")
 				{
-					((UnityEngine.Component) hit.transform).renderer.material.SetColor("_TintColor", new UnityEngine.Color(1, 0, 0, 1));
+					hit.transform.renderer.material.SetColor("_TintColor", new UnityEngine.Color(1, 0, 0, 1));
 					selected = hit.transform;
 				}
 			}
@@ -71,67 +71,47 @@ public class Editor : UnityEngine.MonoBehaviour
 			}
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(120, 40, 50, 20), "right"))
 			{
-				float promotedExpr1;
-				promotedExpr1 = selected.position.x - 5;
 				UnityEngine.Vector3 pos1;
-				UnityEngine.Vector3 v3;
 				pos1 = selected.position;
-				float x1;
-				pos1.x = x1 = promotedExpr1;
-				selected.position = v3 = pos1;
+				pos1.x = selected.position.x - 5;
+				selected.position = pos1;
 				highlight.transform.position = selected.position;
 			}
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(120, 10, 50, 20), "up"))
 			{
-				float promotedExpr2;
-				promotedExpr2 = selected.position.z - 5;
 				UnityEngine.Vector3 pos2;
-				UnityEngine.Vector3 v7;
 				pos2 = selected.position;
-				float z1;
-				pos2.z = z1 = promotedExpr2;
-				selected.position = v7 = pos2;
+				pos2.z = selected.position.z - 5;
+				selected.position = pos2;
 				highlight.transform.position = selected.position;
 			}
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(60, 40, 50, 20), "down"))
 			{
-				float promotedExpr3;
-				promotedExpr3 = selected.position.z + 5;
 				UnityEngine.Vector3 pos3;
-				UnityEngine.Vector3 v11;
 				pos3 = selected.position;
-				float z2;
-				pos3.z = z2 = promotedExpr3;
-				selected.position = v11 = pos3;
+				pos3.z = selected.position.z + 5;
+				selected.position = pos3;
 				highlight.transform.position = selected.position;
 			}
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(180, 10, 50, 20), "rotate+"))
 			{
-				float promotedExpr4;
-				promotedExpr4 = Editor.roundAngle(selected.rotation.eulerAngles.y + 90);
 				UnityEngine.Quaternion quat1;
-				UnityEngine.Vector3 v19;
 				quat1 = selected.rotation;
 				UnityEngine.Vector3 euler1;
 				euler1 = quat1.eulerAngles;
-				float y1;
-				euler1.y = y1 = promotedExpr4;
-				quat1.eulerAngles = v19 = euler1;
+				euler1.y = Editor.roundAngle(selected.rotation.eulerAngles.y + 90);
+				quat1.eulerAngles = euler1;
 				selected.rotation = quat1;
 				highlight.transform.position = selected.position;
 			}
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect(180, 40, 50, 20), "rotate-"))
 			{
-				float promotedExpr5;
-				promotedExpr5 = Editor.roundAngle(selected.rotation.eulerAngles.y - 90);
 				UnityEngine.Quaternion quat2;
-				UnityEngine.Vector3 v26;
 				quat2 = selected.rotation;
 				UnityEngine.Vector3 euler2;
 				euler2 = quat2.eulerAngles;
-				float y2;
-				euler2.y = y2 = promotedExpr5;
-				quat2.eulerAngles = v26 = euler2;
+				euler2.y = Editor.roundAngle(selected.rotation.eulerAngles.y - 90);
+				quat2.eulerAngles = euler2;
 				selected.rotation = quat2;
 				highlight.transform.position = selected.position;
 			}
@@ -140,7 +120,7 @@ public class Editor : UnityEngine.MonoBehaviour
 
 	public virtual void moveTo(float x, float z)
 	{
-		if (((UnityEngine.Object) selected).name.StartsWith("Railway_2x2_curve"))
+		if (selected.name.StartsWith("Railway_2x2_curve"))
 		{
 			float dx;
 			float dz;
@@ -185,41 +165,25 @@ public class Editor : UnityEngine.MonoBehaviour
 					}
 				}
 			}
-			float promotedExpr1;
-			promotedExpr1 = round(x - dx) + dx;
 			UnityEngine.Vector3 pos1;
-			UnityEngine.Vector3 v6;
 			pos1 = selected.position;
-			float x1;
-			pos1.x = x1 = promotedExpr1;
-			selected.position = v6 = pos1;
-			float promotedExpr2;
-			promotedExpr2 = round(z - dz) + dz;
+			pos1.x = round(x - dx) + dx;
+			selected.position = pos1;
 			UnityEngine.Vector3 pos2;
-			UnityEngine.Vector3 v9;
 			pos2 = selected.position;
-			float z1;
-			pos2.z = z1 = promotedExpr2;
-			selected.position = v9 = pos2;
+			pos2.z = round(z - dz) + dz;
+			selected.position = pos2;
 		}
 		else
 		{
-			float promotedExpr3;
-			promotedExpr3 = round(x);
 			UnityEngine.Vector3 pos3;
-			UnityEngine.Vector3 v13;
 			pos3 = selected.position;
-			float x2;
-			pos3.x = x2 = promotedExpr3;
-			selected.position = v13 = pos3;
-			float promotedExpr4;
-			promotedExpr4 = round(z);
+			pos3.x = round(x);
+			selected.position = pos3;
 			UnityEngine.Vector3 pos4;
-			UnityEngine.Vector3 v16;
 			pos4 = selected.position;
-			float z2;
-			pos4.z = z2 = promotedExpr4;
-			selected.position = v16 = pos4;
+			pos4.z = round(z);
+			selected.position = pos4;
 		}
 	}
 

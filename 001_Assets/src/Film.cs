@@ -88,14 +88,14 @@ public class Film : UnityEngine.MonoBehaviour
 		h = bocadillo2_tex.height * w / bocadillo2_tex.width;
 		bocadillo2_rect = new UnityEngine.Rect(UnityEngine.Screen.width * bocadillo2_pos, 0, w, h);
 		updatePostal(0);
-		iTween.ValueTo(((UnityEngine.Component) this).gameObject, new Hash {{"from", 0f}, {"to", 1f}, {"onupdate", "updatePostal"}, {"time", 1}, {"oncomplete", "postalAnimComplete"}, {"easetype", "easeOutCubic"}});
+		iTween.ValueTo(gameObject, new Hash {{"from", 0f}, {"to", 1f}, {"onupdate", "updatePostal"}, {"time", 1}, {"oncomplete", "postalAnimComplete"}, {"easetype", "easeOutCubic"}});
 		updatePersonatjes(0);
 	}
 
 	public virtual void postalAnimComplete()
 	{
 		updatePostal(1);
-		iTween.ValueTo(((UnityEngine.Component) this).gameObject, new Hash {{"from", 0f}, {"to", 1f}, {"onupdate", "updatePersonatjes"}, {"time", 2f}, {"easetype", "easeOutCubic"}});
+		iTween.ValueTo(gameObject, new Hash {{"from", 0f}, {"to", 1f}, {"onupdate", "updatePersonatjes"}, {"time", 2f}, {"easetype", "easeOutCubic"}});
 	}
 
 	public virtual void updatePersonatjes(float val)
@@ -154,7 +154,7 @@ public class Film : UnityEngine.MonoBehaviour
 				{
 					alpha = 2 * text_time + 9 - dt;
 					UnityEngine.GUI.color = new UnityEngine.Color(alpha, alpha, alpha, alpha);
-					((UnityEngine.Component) this).audio.volume = alpha;
+					audio.volume = alpha;
 					personatjes_pos = alpha;
 				}
 				else
@@ -230,7 +230,7 @@ public class Film : UnityEngine.MonoBehaviour
 				{
 					alpha = 2 * text_time + 8 - dt;
 					UnityEngine.GUI.color = new UnityEngine.Color(alpha, alpha, alpha, alpha);
-					((UnityEngine.Component) this).audio.volume = alpha;
+					audio.volume = alpha;
 					personatjes_pos = alpha;
 				}
 				else
@@ -264,7 +264,7 @@ public class Film : UnityEngine.MonoBehaviour
 								{
 									alpha = text_time + 6 - dt;
 									UnityEngine.GUI.color = new UnityEngine.Color(alpha, alpha, alpha, alpha);
-									((UnityEngine.Component) this).audio.volume = alpha;
+									audio.volume = alpha;
 									personatjes_pos = alpha;
 								}
 								else
@@ -298,8 +298,7 @@ public class Film : UnityEngine.MonoBehaviour
 			}
 			UnityEngine.Color c;
 			c = UnityEngine.GUI.color;
-			float a;
-			c.a = a = alpha;
+			c.a = alpha;
 			UnityEngine.GUI.color = c;
 			UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0), UnityEngine.Quaternion.identity, UnityEngine.Vector3.one) * UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.AngleAxis(angle * 180 / ((float) System.Math.PI), new UnityEngine.Vector3(0, 0, 1)), UnityEngine.Vector3.one * scale);
 			UnityEngine.GUI.DrawTexture(rect_image, background);
@@ -309,12 +308,9 @@ public class Film : UnityEngine.MonoBehaviour
 				if (!alternar_personajes || current_pers == 1)
 				{
 					UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3((1 - personatjes_pos) * (-pers1_rect.xMin - pers1_rect.width), 0, 0), UnityEngine.Quaternion.identity, UnityEngine.Vector3.one);
-					float promotedExpr1;
-					promotedExpr1 = personatjes_pos;
 					UnityEngine.Color color1;
 					color1 = UnityEngine.GUI.color;
-					float a1;
-					color1.a = a1 = promotedExpr1;
+					color1.a = personatjes_pos;
 					UnityEngine.GUI.color = color1;
 					UnityEngine.GUI.DrawTexture(pers1_rect, personaje1);
 					UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.identity;
@@ -325,12 +321,9 @@ public class Film : UnityEngine.MonoBehaviour
 				if (!alternar_personajes || current_pers == 2)
 				{
 					UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(new UnityEngine.Vector3((1 - personatjes_pos) * (UnityEngine.Screen.width - pers2_rect.xMin), 0, 0), UnityEngine.Quaternion.identity, UnityEngine.Vector3.one);
-					float promotedExpr2;
-					promotedExpr2 = personatjes_pos;
 					UnityEngine.Color color2;
 					color2 = UnityEngine.GUI.color;
-					float a2;
-					color2.a = a2 = promotedExpr2;
+					color2.a = personatjes_pos;
 					UnityEngine.GUI.color = color2;
 					UnityEngine.GUI.DrawTexture(pers2_rect, personaje2);
 					UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.identity;
@@ -338,12 +331,9 @@ public class Film : UnityEngine.MonoBehaviour
 			}
 			if (show_bocadillo)
 			{
-				float promotedExpr3;
-				promotedExpr3 = fade_time;
 				UnityEngine.Color color3;
 				color3 = UnityEngine.GUI.color;
-				float a3;
-				color3.a = a3 = promotedExpr3;
+				color3.a = fade_time;
 				UnityEngine.GUI.color = color3;
 				UnityEngine.GUI.DrawTexture(bocadillo_rect, bocadillo_tex);
 				showLabel(bocadillo_rect.x, bocadillo_rect.y, bocadillo_rect.width, bocadillo_rect.height * 0.68f, 28, LocaleManager.getLiteral(texto1));
@@ -352,12 +342,9 @@ public class Film : UnityEngine.MonoBehaviour
 			{
 				if (show_bocadillo2)
 				{
-					float promotedExpr4;
-					promotedExpr4 = fade_time;
 					UnityEngine.Color color4;
 					color4 = UnityEngine.GUI.color;
-					float a4;
-					color4.a = a4 = promotedExpr4;
+					color4.a = fade_time;
 					UnityEngine.GUI.color = color4;
 					UnityEngine.GUI.DrawTexture(bocadillo2_rect, bocadillo2_tex);
 					showLabel(bocadillo2_rect.x, bocadillo2_rect.y, bocadillo2_rect.width, bocadillo2_rect.height * 0.68f, 28, LocaleManager.getLiteral(texto2));
@@ -393,7 +380,7 @@ public class Film : UnityEngine.MonoBehaviour
 		gs1.alignment = Film.default_anchor;
 		gs1.wordWrap = true;
 		float scale;
-		scale = fs / 80f * ((UnityEngine.Screen.width + 0) / 800f);
+		scale = fs / 80f * (UnityEngine.Screen.width / 800f);
 		UnityEngine.Rect r;
 		r = new UnityEngine.Rect(x / scale, y / scale, w / scale, h / scale);
 		UnityEngine.Matrix4x4 m;
