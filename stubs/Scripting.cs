@@ -12,10 +12,3 @@ namespace Boo.Lang
 	{
 	}
 }
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-	}
-}

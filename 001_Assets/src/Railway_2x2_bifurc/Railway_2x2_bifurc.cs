@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 
 public class Railway_2x2_bifurc : Railway {
 
@@ -170,7 +169,7 @@ public class Railway_2x2_bifurc : Railway {
 			WorldUpdater.num_clicks++;
 			high.setClick();
 			animacion = true;
-			int aux = default(int);
+			int aux;
 			if (state == MODO_RECTA) {
 				aux = 1;
 			} else {
@@ -183,9 +182,9 @@ public class Railway_2x2_bifurc : Railway {
 					transform.parent.animation.Play("der_izq");
 				}
 			} else {
-				transform.parent.animation.Play((((tipo_bifurcacion + "direccio") + aux)));
+				transform.parent.animation.Play(tipo_bifurcacion + "direccio" + aux);
 			}
-			palanca.animation.Play((("lever_0" + aux)));
+			palanca.animation.Play("lever_0" + aux);
 			
 			if (state == MODO_RECTA) {
 				state = MODO_CURVA;

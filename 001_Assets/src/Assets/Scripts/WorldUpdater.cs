@@ -133,7 +133,7 @@ public class WorldUpdater : MonoBehaviour {
 		bannerHidden = false;
 		
 		// Ajustamos el FOV de la cámara principal
-		float camCorr = ((float)Screen.width + 0) / ((float)Screen.height + 0);
+		float camCorr = (float)Screen.width / Screen.height;
 		camCorr = -2.25f * (camCorr - 1.7777f);
 		this.camera.fieldOfView = Mathf.Lerp(14f, 18f, camCorr);
 		
@@ -325,7 +325,7 @@ public class WorldUpdater : MonoBehaviour {
 
 	
 	
-	// DESACTIVAMOS la representGGG del pasajero
+	// DESACTIVAMOS la representación del pasajero
 	public void disablePassenger( ) {
 		
 		characters = new Transform[4];
@@ -770,7 +770,7 @@ public class WorldUpdater : MonoBehaviour {
 							if (totalEarnedStars < 0) totalEarnedStars = 0;
 							if (totalEarnedStars > 3) totalEarnedStars = 3;
 							
-							int i = new int();
+							int i;
 							
 							float star_labmda = Screen.width * 0.1f;
 							buttonstyle.normal.background = tex_star as Texture2D;

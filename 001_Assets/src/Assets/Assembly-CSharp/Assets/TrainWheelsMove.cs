@@ -52,7 +52,7 @@ public class TrainWheelsMove : MonoBehaviour {
 	    		 
 		int new_catX = (int) Mathf.Round(this.transform.position.x/5);
 		int new_catZ = (int) Mathf.Round(this.transform.position.z/5);	 
-		int new_altura = (int) Mathf.Round((this.transform.position.y-0)/11) ;
+		int new_altura = (int) Mathf.Round(this.transform.position.y/11) ;
 		
 		
 		if(new_catX != currentViaX || new_catZ != currentViaZ){

@@ -48,7 +48,7 @@ public class TrainstationPickup : MonoBehaviour {
 			}	
 		}
 		foreach(Transform child in vias){
-			Railway_1x1 via = child.GetComponent<Railway_1x1>();;
+			Railway_1x1 via = child.GetComponent<Railway_1x1>();
 			via.setSemaforo(null);
 			via.setFrenando(false);
 		}

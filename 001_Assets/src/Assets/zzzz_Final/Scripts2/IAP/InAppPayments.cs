@@ -236,7 +236,7 @@ public class InAppPayments : MonoBehaviour
 		
 		float gap=Screen.width*0.025f;
 		int colls=3;
-		float size_item=((float)Screen.width+(float)0-(float)gap*(colls+1))/((float)colls+(float)0);
+		float size_item=(Screen.width-gap*(colls+1))/colls;
 		float height_item=size_item*tex_level_complete.height/tex_level_complete.width;
 		
 		for (int j=0; j<ProductsList.Length; j++)
