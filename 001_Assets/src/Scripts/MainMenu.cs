@@ -235,7 +235,7 @@ public partial class MainMenu : MonoBehaviour
 		float x = (Screen.height - h)/2;
 		rect_renmetra = new Rect(0,x , w,h);
 		
-		//WELCOME QNDROID
+		//WELCOME
 		h = Screen.height;
 		w = tex_welcome.width * h / tex_welcome.height;
 		x = (Screen.width - w)/2;
@@ -806,8 +806,7 @@ public partial class MainMenu : MonoBehaviour
 		next = current+1;
 		if(next>=credits.Length) next = 0;
 		
-		GameObject gu = gameObject;
-		iTween.ValueTo(gu, new Hashtable{
+		iTween.ValueTo(gameObject, new Hashtable{
 			{"from",1f},
 			{"to",0f},
 			{"onupdate","startAnimUpdate"},
@@ -816,8 +815,7 @@ public partial class MainMenu : MonoBehaviour
 			{"time",2f}, {"delay",3f},{"easetype", "easeOutElastic" }});
 		
 		
-		gu = gameObject;
-		iTween.ValueTo(gu, new Hashtable{
+		iTween.ValueTo(gameObject, new Hashtable{
 			{"from",0f},
 			{"to",1f},
 			{"onupdate","startAnimAlpha"},
@@ -837,8 +835,7 @@ public partial class MainMenu : MonoBehaviour
 		current = 0; next=0;
 		anim_pos=1;
 		
-		GameObject gu = gameObject;
-		iTween.ValueTo(gu, new Hashtable{
+		iTween.ValueTo(gameObject, new Hashtable{
 			{"from",1f},
 			{"to",0f},
 			{"onupdate","startAnimUpdate"},
@@ -847,8 +844,7 @@ public partial class MainMenu : MonoBehaviour
 			{"time",2f}, {"delay",0f},{"easetype", "easeOutElastic" }});
 		
 		anim_alpha=0;
-		gu = gameObject;
-		iTween.ValueTo(gu, new Hashtable{
+		iTween.ValueTo(gameObject, new Hashtable{
 			{"from",0f},
 			{"to",1f},
 			{"onstart","start2AnimAlpha"},
@@ -1103,8 +1099,8 @@ public partial class MainMenu : MonoBehaviour
 		bm2 = (Screen.width-5*bw-4*bm)/2;
 		int stars;
 		stars = 0;
-		string da  = null;
-		bool falsee = true;
+		string level_number  = null;
+		bool previous_complete = true;
 		int earned_stars = 0;
 		
 		
@@ -1116,7 +1112,7 @@ public partial class MainMenu : MonoBehaviour
 			if((!world_unlocked && n < LevelSelection.LevelsUnlocked[currentWorld]) || world_unlocked)
 			{
 				stars = PlayerPrefs.GetInt("LevelComplete_"+currentWorld+"_"+(n+1),0);
-				if(stars==0 && !falsee)
+				if(stars==0 && !previous_complete)
 				{
 					levelbuttonstyle.normal.background = (Texture2D) tex_level_blocked;
 					if(earned_stars < LevelSelection.LevelStarsNeeded[currentWorld][n])
@@ -1141,7 +1137,7 @@ public partial class MainMenu : MonoBehaviour
 					
 				}else{
 					levelbuttonstyle.normal.background = (Texture2D) tex_level_complete;
-					da = ""+(n+1);
+					level_number = ""+(n+1);
 					if(stars==0 && earned_stars < LevelSelection.LevelStarsNeeded[currentWorld][n])
 					{
 						levelbuttonstyle.normal.background = (Texture2D) tex_level_blocked_grey;
@@ -1174,7 +1170,7 @@ public partial class MainMenu : MonoBehaviour
 						if(state==4)
 						{
 							default_color = new Color(0.007f,0.63f,0.86f);
-							showLabel(rect_level.xMin + rect_level.width *0.43f, rect_level.yMin , rect_level.width*0.4f,rect_level.height*0.8f, 55, da);
+							showLabel(rect_level.xMin + rect_level.width *0.43f, rect_level.yMin , rect_level.width*0.4f,rect_level.height*0.8f, 55, level_number);
 						}
 					}
 					
@@ -1222,8 +1218,8 @@ public partial class MainMenu : MonoBehaviour
 			
 			
 			
-			if(stars == 0)falsee = false;
-			else{falsee = true;earned_stars+=stars-1;}
+			if(stars == 0)previous_complete = false;
+			else{previous_complete = true;earned_stars+=stars-1;}
 		}
 		
 		if(world_unlocked && state==4)
@@ -1325,7 +1321,7 @@ public partial class MainMenu : MonoBehaviour
 		
 		textstyle.alignment = default_anchor;
 		
-		float scale = fs/80*(((float)Screen.width+(float)0)/800);
+		float scale = fs/80*((float)Screen.width/800);
 		Rect rect = new Rect(x/scale, y/scale, w/scale, h/scale);
 		
 		
@@ -1641,9 +1637,9 @@ public partial class MainMenu : MonoBehaviour
 		
 		
 		showBG3(1);
-		float llll = 0.005f;
+		float yt = 0.005f;
 		
-		c = new Rect(Screen.width*(xt - 0.055f), Screen.height*llll, Screen.width*0.05f, Screen.width*0.05f);
+		c = new Rect(Screen.width*(xt - 0.055f), Screen.height*yt, Screen.width*0.05f, Screen.width*0.05f);
 		GUI.DrawTexture(c, tex_coins_points);
 		default_anchor = TextAnchor.UpperLeft;
 		showLabel(Screen.width*xt, 0, Screen.width*0.2f,Screen.height*0.2f, 30, formatNumber(""+LevelSelection.coins_manager.GetPoints()));

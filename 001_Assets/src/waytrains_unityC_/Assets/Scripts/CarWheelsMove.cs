@@ -49,15 +49,15 @@ public class CarWheelsMove : MonoBehaviour {
 
 	public void Update() {
 		int cxa = (int) Mathf.Round(this.transform.position.x / 5);
-		int cya = (int) Mathf.Round(this.transform.position.z / 5);
+		int cza = (int) Mathf.Round(this.transform.position.z / 5);
 
 
-		if(cxa != currentViaX || cya != currentViaZ) {
-			Road t = ViasIndex.getInstance().checkRoadIndex(cxa, cya, this.transform.gameObject, currentVia);
+		if(cxa != currentViaX || cza != currentViaZ) {
+			Road t = ViasIndex.getInstance().checkRoadIndex(cxa, cza, this.transform.gameObject, currentVia);
 			if(t != currentVia) {
 				currentVia = t;
 				currentViaX = cxa;
-				currentViaZ = cya;
+				currentViaZ = cza;
 			}
 
 			if(currentVia == null)
