@@ -3,15 +3,15 @@
 // loads layout (N - 1) % 4:
 //   1, 5, 9  Switch: a red train, a bifurcation with BifurcClicker (tutorial arrow) and a lever (Agulles); straight
 //            on it reaches the blue destination (TRY AGAIN), turned it reaches the red one. Ready-screen tutorial
-//            text and picture. Jobs L1, L2 (straight, curve, bifurcation), L3, L4, L10, L11.
+//            text and picture.
 //   2, 6, 10 Station and bank: a red train and its wagon stop at a station (two passengers for Humbert) and at a bank
-//            (up to 250 coins, 20 needed); a click on each sends the train on to the red destination. L5, L6, L10 (causes), L11, CoinsAnim.
+//            (up to 250 coins, 20 needed); a click on each sends the train on to the red destination.
 //   3, 7     Level crossing: a red train crosses a ghost train's line (crossing piece) and a road with a barrier;
 //            cars drive north (one slows behind another) and south (a fast one runs into a slow one); speed control,
-//            remove ghosts and remove cars on the ready screen; an arrow points at the barrier. L1, L2, L7, L8, L9, L11.
+//            remove ghosts and remove cars on the ready screen; an arrow points at the barrier.
 //   4, 8     Crash and ambient: a red and a blue train meet at a crossing unless the red one's switch (the rail
 //            itself, or its lever) sends it up a ramp to its destination; cows, a bird, a scrolling river, a bell that
-//            rings when a train passes, a horn before the crossing. L2 (ramp), L3, L9, L12.
+//            rings when a train passes, a horn before the crossing.
 // The Player has no picture: a watcher prints what a player would see happen in the 3D scene (derailments, arrivals,
 // crashes, cows, camera shake, glows of the clickable props, passengers on the wagon, sounds).
 using System.Collections.Generic;

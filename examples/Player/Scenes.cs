@@ -1,4 +1,4 @@
-// The scenes that the game's code loads, built the plainest way that holds the components their jobs need: the menu
+// The scenes that the game's code loads, built the plainest way that holds the components they use: the menu
 // (intro_level), sample levels (level_*), films (level_*_intro and _final) and the level editor (editor). Missing art is a
 // blank placeholder texture.
 using System;

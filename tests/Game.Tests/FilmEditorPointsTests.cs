@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// F1 films, E1 the level editor, P1 the points managers.
+// The films, the level editor and the points managers.
 public class FilmEditorPointsTests
 {
 	static bool Drawn(string texture) { return GUI.drawn.Any(e => e.texture == texture && e.alpha > 0.05f); }
 
 	[Fact]
-	public void F1_an_intro_film_plays_its_postcard_characters_and_two_bubbles_then_loads_the_level()
+	public void An_intro_film_plays_its_postcard_characters_and_two_bubbles_then_loads_the_level()
 	{
 		Game.Start("level_city_03_intro");
 		FrameLoop.Run(4);
@@ -54,7 +54,7 @@ public class FilmEditorPointsTests
 	}
 
 	[Fact]
-	public void E1_a_placed_piece_is_selected_by_a_click_moved_and_rotated()
+	public void A_placed_piece_is_selected_by_a_click_moved_and_rotated()
 	{
 		Transform piece = Place("Railway_1x1");
 		GameObject highlight = GameObject.Find("highlight");
@@ -94,7 +94,7 @@ public class FilmEditorPointsTests
 	}
 
 	[Fact]
-	public void P1_tapjoy_points_are_awarded_and_spent_and_a_spend_past_the_balance_is_refused()
+	public void Tapjoy_points_are_awarded_and_spent_and_a_spend_past_the_balance_is_refused()
 	{
 		Game.Start("intro_level");
 		FrameLoop.Frame();
@@ -112,7 +112,7 @@ public class FilmEditorPointsTests
 	}
 
 	[Fact]
-	public void P1_burstly_refuses_spends_on_its_empty_balance_and_unlocks_a_pending_era_on_a_balance_message()
+	public void Burstly_refuses_spends_on_its_empty_balance_and_unlocks_a_pending_era_on_a_balance_message()
 	{
 		Game.Reset();
 		GameObject manager = new GameObject("BurstlyManager");

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The level jobs L1-L12, played on the Player's sample levels (see examples/Player/Levels.cs) as a player would:
+// The levels, played on the Player's sample levels (see examples/Player/Levels.cs) as a player would:
 // taps on screen points, through the camera, on the game's own objects.
 public class LevelTests
 {
@@ -41,7 +41,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L1_ready_screen_shows_the_level_and_targets_and_power_ups_are_bought_with_coins_before_a_tap_starts()
+	public void Ready_screen_shows_the_level_and_targets_and_power_ups_are_bought_with_coins_before_a_tap_starts()
 	{
 		Start(3, 2000);
 		Assert.True(Game.Shows("READY?") && Game.Shows("Level 3") && Game.Shows("Slow trains: 1,000"));
@@ -56,7 +56,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L2_trains_follow_straights_a_bifurcation_a_curve_a_ramp_down_and_back_and_a_crossing()
+	public void Trains_follow_straights_a_bifurcation_a_curve_a_ramp_down_and_back_and_a_crossing()
 	{
 		Start(4);
 		Ready();
@@ -71,7 +71,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L3_L4_a_tap_on_the_switch_sends_the_train_to_its_own_destination_without_it_the_wrong_one_fails()
+	public void A_tap_on_the_switch_sends_the_train_to_its_own_destination_without_it_the_wrong_one_fails()
 	{
 		Start(1);
 		Ready();
@@ -115,7 +115,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L5_L6_the_train_stops_at_the_station_and_the_bank_without_ending_its_trip_and_goes_on_after_a_tap()
+	public void The_train_stops_at_the_station_and_the_bank_without_ending_its_trip_and_goes_on_after_a_tap()
 	{
 		Start(2);
 		Ready();
@@ -142,7 +142,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L7_L8_the_barrier_stops_the_cars_for_five_seconds_cars_slow_behind_others_and_crash_into_slow_ones()
+	public void The_barrier_stops_the_cars_for_five_seconds_cars_slow_behind_others_and_crash_into_slow_ones()
 	{
 		Start(3);
 		Ready();
@@ -163,7 +163,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L9_crossing_trains_collide_blow_the_cows_away_and_shake_the_camera_and_a_train_hits_a_car()
+	public void Crossing_trains_collide_blow_the_cows_away_and_shake_the_camera_and_a_train_hits_a_car()
 	{
 		Start(4);
 		Ready();
@@ -180,7 +180,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L10_a_win_gives_stars_from_the_clicks_saves_them_and_awards_coins_then_next_loads_the_next_level()
+	public void A_win_gives_stars_from_the_clicks_saves_them_and_awards_coins_then_next_loads_the_next_level()
 	{
 		Start(1);
 		Ready();
@@ -202,7 +202,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L10_try_again_shows_its_cause_and_pause_resume_restart_skip_and_back_to_levels_work()
+	public void Try_again_shows_its_cause_and_pause_resume_restart_skip_and_back_to_levels_work()
 	{
 		Start(2);
 		Ready();
@@ -245,7 +245,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L11_the_tutorial_text_and_picture_show_on_the_ready_screen_and_the_switch_arrow_and_box_fade_away()
+	public void The_tutorial_text_and_picture_show_on_the_ready_screen_and_the_switch_arrow_and_box_fade_away()
 	{
 		Start(1);
 		Assert.True(Game.Shows("Take each train to the station of its colour.") && Game.Shows("tutorial_1"));
@@ -258,7 +258,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L12_the_bird_follows_the_train_the_river_scrolls_the_bell_rings_and_the_horn_sounds_before_the_crash()
+	public void The_bird_follows_the_train_the_river_scrolls_the_bell_rings_and_the_horn_sounds_before_the_crash()
 	{
 		Start(4);
 		Transform bird = Get("bird").transform, train = Get("train_1").transform;

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The menu's jobs M1 to M12, through MainMenu and InAppPayments as the Player builds scene intro_level.
+// The menu, through MainMenu and InAppPayments as the Player builds scene intro_level.
 public class MenuTests
 {
 	static void ToMenu(Action setup = null)
@@ -49,7 +49,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M1_the_splash_fades_into_the_main_menu()
+	public void The_splash_fades_into_the_main_menu()
 	{
 		Game.Start("intro_level");
 		Assert.True(Game.Shows("Textures/renmetra"));
@@ -61,7 +61,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M2_mute_silences_the_menu_and_the_levels_and_films_started_later()
+	public void Mute_silences_the_menu_and_the_levels_and_films_started_later()
 	{
 		ToMenu();
 		Game.Click(Game.Button("Buttons/unmute"));
@@ -88,7 +88,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M3_facebook_and_twitter_open_their_pages()
+	public void Facebook_and_twitter_open_their_pages()
 	{
 		ToMenu();
 		string opened = Output(() =>
@@ -101,7 +101,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M4_play_shows_the_four_eras_and_an_era_after_an_incomplete_one_gives_its_alert()
+	public void Play_shows_the_four_eras_and_an_era_after_an_incomplete_one_gives_its_alert()
 	{
 		ToEras();
 		foreach (string era in new[] { "City", "Cusco", "Desert", "Jungle" }) Assert.True(Game.Shows(era), era);
@@ -121,7 +121,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M5_levels_show_their_stars_refuse_a_level_needing_more_and_load_a_playable_one()
+	public void Levels_show_their_stars_refuse_a_level_needing_more_and_load_a_playable_one()
 	{
 		ToLevels(0, () =>
 		{
@@ -144,7 +144,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M6_lite_era_lock_opens_with_coins_after_a_confirm_and_stays_open_after_a_restart()
+	public void Lite_era_lock_opens_with_coins_after_a_confirm_and_stays_open_after_a_restart()
 	{
 		ToLevels(0);
 		Game.Click(LevelButtons()[6]);
@@ -169,7 +169,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M7_the_buy_coins_screen_opens_the_store_and_requests_the_eras_purchase()
+	public void The_buy_coins_screen_opens_the_store_and_requests_the_eras_purchase()
 	{
 		ToLevels(0);
 		Game.Click(Game.Button("Buttons/you_win"));
@@ -190,7 +190,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M8_the_store_sells_only_what_is_paid_for()
+	public void The_store_sells_only_what_is_paid_for()
 	{
 		ToMenu();
 		Game.Click(Game.Button("Buttons/nivell"));
@@ -215,7 +215,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M8_the_store_restores_an_era_and_shows_the_stores_prices()
+	public void The_store_restores_an_era_and_shows_the_stores_prices()
 	{
 		Game.Reset();
 		mobileIntegration.restoredProducts = "[\"unlock_era_cusco\"]";
@@ -234,7 +234,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M9_credits_play_music_and_animate_the_titles_until_back()
+	public void Credits_play_music_and_animate_the_titles_until_back()
 	{
 		ToMenu();
 		Game.Click(Game.Button("Buttons/info"));
@@ -252,7 +252,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M10_the_android_back_key_steps_back_and_asks_before_leaving()
+	public void The_android_back_key_steps_back_and_asks_before_leaving()
 	{
 		ToLevels(0);
 		Game.Click(Game.Button("Buttons/nivell"));
@@ -287,7 +287,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M11_a_promotion_banner_shows_its_offer_and_play_opens_it()
+	public void A_promotion_banner_shows_its_offer_and_play_opens_it()
 	{
 		Game.Reset();
 		PlayerPrefs.SetInt("NumExecutions", 2);
@@ -323,7 +323,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void M12_after_a_win_the_next_level_the_stars_gate_the_next_era_or_the_end()
+	public void After_a_win_the_next_level_the_stars_gate_the_next_era_or_the_end()
 	{
 		ToMenu();
 		NextAfterWinning(0, 2, true);
