@@ -59,8 +59,7 @@ public class Bank : MonoBehaviour {
         }
 
         foreach(Transform t in vias) {
-            Railway_1x1 r1x1 = null;
-            r1x1 = t.GetComponent<Railway_1x1>();
+            Railway_1x1 r1x1 = t.GetComponent<Railway_1x1>();
             r1x1.setSemaforo( null );
             r1x1.setFrenando(false);
         }
@@ -211,7 +210,6 @@ public class Bank : MonoBehaviour {
         Railway_1x1 r1x1 = null;
 
         foreach(Transform t in vias) {    
-            r1x1 = null;
             r1x1 = t.GetComponent<Railway_1x1>();
             r1x1.setFrenando(fr);
         }
