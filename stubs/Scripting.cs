@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript and Boo scripting runtimes; only the types the decompiled scripts name.
+// Stand-in for the UnityScript and Boo scripting runtimes; only the types the game's scripts name.
 namespace UnityScript.Lang
 {
 	public class Array : System.Collections.ArrayList
