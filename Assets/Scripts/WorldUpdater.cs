@@ -146,13 +146,13 @@ public class WorldUpdater : MonoBehaviour {
 		// preparamos el rect del fondo
 		float xRelDif = 0.05f;
 		float wid = Screen.width * (1 - 2 * xRelDif);
-		float hei = wid * (float)tex_bg.height / (float)tex_bg.width;
+		float hei = wid * tex_bg.height / tex_bg.width;
 		rect_bg = new Rect(Screen.width * xRelDif, (Screen.height - hei) / 2, wid, hei);
 		
 		if (tutorial_image != null)
 		{
 			float w = Screen.width * 0.25f;
-			float h = w * (float)tutorial_image.height /(float)tutorial_image.width;
+			float h = w * tutorial_image.height /tutorial_image.width;
 			tutorial_img_rect = new Rect(rect_tutorial_bottom.x + rect_tutorial_bottom.width * 0.025f,
 				rect_tutorial_bottom.y + rect_bg.height / 2 - h / 2 , w, h);
 		}
@@ -237,17 +237,17 @@ public class WorldUpdater : MonoBehaviour {
 		tutorial_rect = new Rect(Screen.width * 0.1f, Screen.height * 0.96f - ht_tut, Screen.width * 0.8f, ht_tut);
 		tutorial_rect_original = new Rect(Screen.width * 0.1f, Screen.height * 0.96f - ht_tut, Screen.width * 0.8f, ht_tut);
 		
-		rect_speed_control = new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.3f, Screen.width * 0.3f * (float)tex_get_free.height / (float)tex_get_free.width);
-		rect_speed_control2 = new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.3f, Screen.width * 0.3f * (float)tex_get_free.height / (float)tex_get_free.width);
+		rect_speed_control = new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.3f, Screen.width * 0.3f * tex_get_free.height / tex_get_free.width);
+		rect_speed_control2 = new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.3f, Screen.width * 0.3f * tex_get_free.height / tex_get_free.width);
 		rect_speed_control2.y += rect_speed_control.height * 1.2f;
-		rect_speed_control3 = new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.3f, Screen.width * 0.3f * (float)tex_get_free.height / (float)tex_get_free.width);
+		rect_speed_control3 = new Rect(Screen.width * 0.65f, Screen.height * 0.1f, Screen.width * 0.3f, Screen.width * 0.3f * tex_get_free.height / tex_get_free.width);
 		rect_speed_control3.y = rect_speed_control2.y + rect_speed_control2.height * 1.2f;
 		
 		// preparamos los rects de los marcadores
-		rect_bg2 = new Rect(0, 0, Screen.width * 0.5f, Screen.width * 0.5f * (float)tex_ready.height / (float)tex_ready.width);
+		rect_bg2 = new Rect(0, 0, Screen.width * 0.5f, Screen.width * 0.5f * tex_ready.height / tex_ready.width);
 		rect_play2 = new Rect(rect_bg2.width - Screen.width * 0.13f, Screen.height * 0.017f, Screen.width * 0.1f, Screen.width * 0.1f);
 		
-		float ht3 = Screen.width * 0.5f * (float)tex_ready3.height / (float)tex_ready3.width;
+		float ht3 = Screen.width * 0.5f * tex_ready3.height / tex_ready3.width;
 		rect_bg3 = new Rect(Screen.width - Screen.width * 0.5f, - ht3 * 0.45f, Screen.width * 0.5f, ht3);
 		
 		// guardamos los respawns
@@ -941,7 +941,7 @@ public class WorldUpdater : MonoBehaviour {
 			
 			MainMenu.default_anchor = TextAnchor.UpperLeft;
 			MainMenu.showLabel(Screen.width * xx, 0, Screen.width * 0.19f, Screen.height*0.2f, 30, string.Empty + gold_earned + "/" + targetMoney);
-			rt = new Rect(Screen.width * (xx - 0.055f), (float)Screen.width * 0, Screen.width * 0.05f, Screen.width * 0.05f);
+			rt = new Rect(Screen.width * (xx - 0.055f), Screen.width * 0, Screen.width * 0.05f, Screen.width * 0.05f);
 			buttonstyle.normal.background = tex_gold as Texture2D;
 			GUI.Button(rt, string.Empty, buttonstyle);
 
