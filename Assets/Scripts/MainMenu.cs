@@ -307,7 +307,7 @@ public partial class MainMenu : MonoBehaviour
 		levelbuttonstyle.padding.top = (int)(bh*0.3f); levelbuttonstyle.padding.right = (int)(bw*0.2f);
 		
 		
-		//ALIGN AND DIMENSION LEVE LSELECTION
+		//ALIGN AND DIMENSION LEVEL SELECTION
 		bw_w = (Screen.width-bm*2-bm*3)/2.6f;
 		
 		
@@ -1519,7 +1519,7 @@ public partial class MainMenu : MonoBehaviour
 		
 	}
 	
-	//COIINS
+	//COINS
 	public virtual void drawCoinsPurchase()
 	{
 		if(LevelSelection.coins_manager.GetPoints() >= LevelSelection.era_unlock_price) //WE HAVE ENOUGH

@@ -212,7 +212,7 @@ public class TrainMovement : MonoBehaviour {
                         	
                         	/*
                         		Si se ha acabado este nivel no tiene por qué tener el semáforo en verde. Ha ganado el juego
-                        		el primer tren en llegar, s cual sea su color de semáforo. Solo puede haber dos posibilidades
+                        		el primer tren en llegar, sea cual sea su color de semáforo. Solo puede haber dos posibilidades
                         		que el tren llegue a destino y tenga el semáforo en verde (OK=true) o que alguien llegue antes
                         		y acabe el juego con su victoria (OK=false).
                         	*/

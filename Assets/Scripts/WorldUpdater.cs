@@ -165,7 +165,7 @@ public class WorldUpdater : MonoBehaviour {
 		passengers_earned[2] = 0;
 		passengers_earned[3] = 0;
 		
-		// hacemos loadaudiokclips
+		// cargamos los clips de audio
 		
 		click_clip = Resources.Load("Audio/click", typeof(AudioClip)) as AudioClip;
 		ding_clip = Resources.Load("Audio/Rails/Start", typeof(AudioClip)) as AudioClip;
