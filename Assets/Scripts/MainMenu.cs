@@ -1629,9 +1629,7 @@ public partial class MainMenu : MonoBehaviour
 		
 		
 		Rect c;
-		bool golden = true;
 		float xt = 0.62f;
-		int lc;
 		
 		if(next_level > 0) return;
 		
